@@ -1,0 +1,49 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+using Microsoft.Office.Interop.Outlook;
+
+
+namespace OWA
+{
+    public partial class view_mobile : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (Session["auth"] == null || Session["auth"].ToString() != "1")
+            {
+
+                Response.Redirect("~/Login.aspx");
+            }
+
+            Microsoft.Office.Interop.Outlook.Application app = new ApplicationClass();
+            Microsoft.Office.Interop.Outlook.NameSpace ns = app.GetNamespace("MAPI");
+            MAPIFolder inbox = ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+
+            int id = int.Parse(this.Request.QueryString["id"].ToString());
+
+            Microsoft.Office.Interop.Outlook.MailItem item = inbox.Items[id] as Microsoft.Office.Interop.Outlook.MailItem;
+
+            this.Response.Clear();
+
+            this.Response.Write("<div style=\"color:#000000;font-family:Verdana;font-weight:bold;font-size:14px;\">From: " + item.SenderName + " " + item.SenderEmailAddress + "<br />Time: " + item.ReceivedTime + "</div><br /><br /><br />");
+
+            if (this.Request.QueryString["mode"] != null && this.Request.QueryString["mode"].ToString() == "html")
+            {
+                this.Response.Write(item.HTMLBody);
+            }
+            else
+            {
+                this.Response.Write(item.Body);
+            }  
+
+        }
+
+       
+    }
+}
