@@ -261,7 +261,7 @@ namespace OWA
             Microsoft.Office.Interop.Outlook.NameSpace ns = app.GetNamespace("MAPI");
             ns.SendAndReceive(false);
             
-            Response.Redirect("Default2.aspx");
+            Response.Redirect("Default_new.aspx");
         }
     }
 }

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="viewhtmlmail.aspx.cs" Inherits="OWA.viewhtmlmail" %>
