@@ -95,6 +95,16 @@ namespace OWA.Tests
                 $"--b\r\nContent-Type: text/plain\r\n\r\n{body}\r\n--b\r\nContent-Type: text/html\r\n\r\n{html}\r\n--b--\r\n");
         }
 
+        /// <summary>Twelve mails at inbox positions 1..13, a meeting request at 8; mail 12 is read.</summary>
+        public void WriteTwelveMailsAndAMeeting(Func<int, string> subject, DateTime day)
+        {
+            for (int n = 1; n <= 12; n++)
+            {
+                WriteMail("Inbox", $"{n:00}.eml", subject(n), day.AddMinutes(n), read: n == 12);
+            }
+            File.WriteAllText(Path.Combine(Store, "Inbox", "07a.ics"), "BEGIN:VCALENDAR");
+        }
+
         public string[] Files(string folder)
         {
             string dir = Path.Combine(Store, folder);

@@ -25,12 +25,7 @@ namespace OWA.Tests
         [Fact]
         public void InboxListsTheTenNewestMailsAndPagesBack()
         {
-            // Twelve mails at positions 1..13, a meeting request at 8; mail 12 is read.
-            for (int n = 1; n <= 12; n++)
-            {
-                server.WriteMail("Inbox", $"{n:00}.eml", Subject(n), Day.AddMinutes(n), read: n == 12);
-            }
-            File.WriteAllText(Path.Combine(server.Store, "Inbox", "07a.ics"), "BEGIN:VCALENDAR");
+            server.WriteTwelveMailsAndAMeeting(Subject, Day);
 
             string page = browser.Get("Default.aspx");
             for (int n = 3; n <= 12; n++)

@@ -1,0 +1,129 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace OWA.Tests
+{
+    public class LargeScreenTests : IClassFixture<AppServer>
+    {
+        private static readonly DateTime Day = new DateTime(2026, 12, 1, 8, 0, 0, DateTimeKind.Local);
+        private readonly AppServer server;
+        private readonly Browser browser;
+
+        public LargeScreenTests(AppServer server)
+        {
+            this.server = server;
+            server.ClearStore();
+            browser = server.NewBrowser();
+            browser.Login("user", "user");
+        }
+
+        [Fact]
+        public void ListShowsTheTenNewestAndPagesBackAndForth()
+        {
+            server.WriteTwelveMailsAndAMeeting(n => $"Mail {n:00} of the twelve test mails", Day);
+
+            string page = browser.Get("Default_new.aspx");
+            Assert.Contains("Mail 12 of the twelve tes</span>", page);
+            Assert.DoesNotContain("twelve test", page);
+            Assert.Contains("Mail 03", page);
+            Assert.DoesNotContain("Mail 02", page);
+            Assert.True(page.IndexOf("Mail 12") < page.IndexOf("Mail 11"));
+            Assert.Contains("Tuesday 12/01/2026 08:11<br />Alice Sender(alice@example.org)", page);
+            Assert.Contains("<a id=\"13\" href=\"javascript:__doPostBack(&#39;13&#39;,&#39;&#39;)\"><div", page);
+            Assert.Contains("<a id=\"12\" href=\"javascript:__doPostBack(&#39;12&#39;,&#39;&#39;)\" style=\"font-weight:bold;\">", page);
+            Assert.DoesNotContain("imagebutton_next10", page);
+
+            page = browser.Click("imagebutton_prev10");
+            Assert.Contains("Mail 01", page);
+            Assert.DoesNotContain("Mail 04", page);
+            Assert.Contains("name=\"imagebutton_next10\"", page);
+
+            page = browser.Click("imagebutton_next10");
+            Assert.Contains("Mail 12", page);
+            Assert.DoesNotContain("Mail 02", page);
+            Assert.DoesNotContain("imagebutton_next10", page);
+        }
+
+        [Fact]
+        public void ClickOnAMailShowsItInTheReadingPane()
+        {
+            string subject = "A subject that runs on for more than fifty characters in all";
+            server.WriteMail("Inbox", "01.eml", subject, Day, body: "plain words", html: "<p>rich words</p>");
+            browser.Get("Default_new.aspx");
+            Assert.DoesNotContain("imagebutton_print", browser.Page);
+
+            string page = browser.Post(("__EVENTTARGET", "1"));
+            Assert.Contains($"<strong>{subject.Substring(0, 50)}</strong>", page);
+            Assert.Contains("Tuesday 12/01/2026 08:00", page);
+            Assert.Contains("src=\"viewhtmlmail.aspx?id=1&amp;mode=html\"", page);
+            Assert.Contains("name=\"imagebutton_print\"", page);
+
+            page = browser.Post(("__EVENTTARGET", "1"), ("checkbox_mailinplaintext", "on"));
+            Assert.Contains("src=\"viewhtmlmail.aspx?id=1&amp;mode=text\"", page);
+
+            page = browser.Get("viewhtmlmail.aspx?id=1&mode=html");
+            Assert.Contains("<p>rich words</p>", page);
+            Assert.DoesNotContain("From:", page);
+            Assert.Contains("plain words", browser.Get("viewhtmlmail.aspx?id=1&mode=text"));
+        }
+
+        [Fact]
+        public void PrintOpensThePrintableMail()
+        {
+            server.WriteMail("Inbox", "01.eml", "Print me", Day, body: "plain words");
+            browser.Get("Default_new.aspx");
+            browser.Post(("__EVENTTARGET", "1"));
+
+            string page = browser.Click("imagebutton_print");
+            Assert.Contains("window.open('viewhtmlmail.aspx?print=1&id=1', '_blank');", page);
+
+            page = browser.Get("viewhtmlmail.aspx?print=1&id=1");
+            int from = page.IndexOf("From: Alice Sender alice@example.org<br />Time: " + Day.ToString("MM/dd/yyyy HH:mm:ss"));
+            Assert.InRange(from, 0, page.IndexOf("plain words"));
+            Assert.EndsWith("<script>window.print()</script>", page);
+        }
+
+        [Fact]
+        public void NewMailFormSendsAbortsAndClears()
+        {
+            server.WriteMail("Inbox", "01.eml", "Old mail", Day);
+            browser.Get("Default_new.aspx");
+            Assert.DoesNotContain("textbox_receipient", browser.Page);
+            Assert.Contains("name=\"textbox_receipient\"", browser.Click("imagebutton_newmail"));
+            string page = browser.Click("imagebutton_send", ("textbox_receipient", "bob@example.org;carol@example.org;"),
+                ("textbox_cc", "cc@example.org"), ("textbox_bcc", "bcc@example.org"), ("textbox_subject", "Wide"),
+                ("textbox_mailessage", "From the big screen"));
+            Assert.DoesNotContain("textbox_receipient", page);
+            string sent = File.ReadAllText(server.Files("Outbox").Single());
+            Assert.Contains("To: bob@example.org, carol@example.org", sent);
+            Assert.Contains("Cc: cc@example.org", sent);
+            Assert.Contains("Bcc: bcc@example.org", sent);
+            Assert.Contains("Subject: Wide", sent);
+            Assert.Contains("From the big screen", sent);
+
+            browser.Click("imagebutton_newmail");
+            Assert.DoesNotContain("textbox_receipient", browser.Post(("button_abortnewmail", "Abort")));
+
+            browser.Click("imagebutton_newmail");
+            page = browser.Post(("textbox_receipient", "dave@example.org"), ("textbox_subject", "Draft"), ("button_newmailclearallfields", "Clear"));
+            Assert.Contains("name=\"textbox_receipient\"", page);
+            Assert.DoesNotContain("dave@example.org", page);
+            Assert.DoesNotContain("Draft", page);
+        }
+
+        [Fact]
+        public void CheckForNewMailReceivesAndReloads()
+        {
+            server.WriteMail("Inbox", "01.eml", "Old mail", Day);
+            server.WriteMail("Incoming", "02.eml", "Just arrived", Day.AddHours(1));
+            browser.Get("Default_new.aspx");
+            Assert.DoesNotContain("Just arrived", browser.Page);
+
+            string page = browser.Post(("button_checkForNewMails", "Check for new mail"));
+            Assert.Equal("/Default_new.aspx", browser.Path);
+            Assert.True(page.IndexOf("Just arrived") < page.IndexOf("Old mail"));
+        }
+    }
+}
