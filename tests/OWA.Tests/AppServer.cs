@@ -124,6 +124,22 @@ namespace OWA.Tests
         }
     }
 
+    /// <summary>Each test starts logged in as user/user, on an empty mail folder.</summary>
+    public abstract class LoggedInTests : IClassFixture<AppServer>
+    {
+        protected static readonly DateTime Day = new DateTime(2026, 12, 1, 8, 0, 0, DateTimeKind.Local);
+        protected readonly AppServer server;
+        protected readonly Browser browser;
+
+        protected LoggedInTests(AppServer server)
+        {
+            this.server = server;
+            server.ClearStore();
+            browser = server.NewBrowser();
+            browser.Login("user", "user");
+        }
+    }
+
     /// <summary>
     /// Keeps cookies like a browser and posts each page's own hidden fields (__VIEWSTATE,
     /// __EVENTVALIDATION, ...) back with the fields that a test fills in.

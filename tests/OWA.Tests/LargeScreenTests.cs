@@ -5,18 +5,10 @@ using Xunit;
 
 namespace OWA.Tests
 {
-    public class LargeScreenTests : IClassFixture<AppServer>
+    public class LargeScreenTests : LoggedInTests
     {
-        private static readonly DateTime Day = new DateTime(2026, 12, 1, 8, 0, 0, DateTimeKind.Local);
-        private readonly AppServer server;
-        private readonly Browser browser;
-
-        public LargeScreenTests(AppServer server)
+        public LargeScreenTests(AppServer server) : base(server)
         {
-            this.server = server;
-            server.ClearStore();
-            browser = server.NewBrowser();
-            browser.Login("user", "user");
         }
 
         [Fact]
@@ -29,7 +21,7 @@ namespace OWA.Tests
             Assert.DoesNotContain("twelve test", page);
             Assert.Contains("Mail 03", page);
             Assert.DoesNotContain("Mail 02", page);
-            Assert.True(page.IndexOf("Mail 12") < page.IndexOf("Mail 11"));
+            Assert.InRange(page.IndexOf("Mail 12"), 0, page.IndexOf("Mail 11"));
             Assert.Contains("Tuesday 12/01/2026 08:11<br />Alice Sender(alice@example.org)", page);
             Assert.Contains("<a id=\"13\" href=\"javascript:__doPostBack(&#39;13&#39;,&#39;&#39;)\"><div", page);
             Assert.Contains("<a id=\"12\" href=\"javascript:__doPostBack(&#39;12&#39;,&#39;&#39;)\" style=\"font-weight:bold;\">", page);
@@ -123,7 +115,7 @@ namespace OWA.Tests
 
             string page = browser.Post(("button_checkForNewMails", "Check for new mail"));
             Assert.Equal("/Default_new.aspx", browser.Path);
-            Assert.True(page.IndexOf("Just arrived") < page.IndexOf("Old mail"));
+            Assert.InRange(page.IndexOf("Just arrived"), 0, page.IndexOf("Old mail"));
         }
     }
 }

@@ -6,18 +6,10 @@ using Xunit;
 
 namespace OWA.Tests
 {
-    public class SmallScreenTests : IClassFixture<AppServer>
+    public class SmallScreenTests : LoggedInTests
     {
-        private static readonly DateTime Day = new DateTime(2026, 12, 1, 8, 0, 0, DateTimeKind.Local);
-        private readonly AppServer server;
-        private readonly Browser browser;
-
-        public SmallScreenTests(AppServer server)
+        public SmallScreenTests(AppServer server) : base(server)
         {
-            this.server = server;
-            server.ClearStore();
-            browser = server.NewBrowser();
-            browser.Login("user", "user");
         }
 
         private static string Subject(int n) => $"Mail {n:00} <b>";
@@ -33,7 +25,7 @@ namespace OWA.Tests
                 Assert.Contains(WebUtility.HtmlEncode(Subject(n)), page);
             }
             Assert.DoesNotContain("Mail 02", page);
-            Assert.True(page.IndexOf("Mail 12") < page.IndexOf("Mail 11"));
+            Assert.InRange(page.IndexOf("Mail 12"), 0, page.IndexOf("Mail 11"));
             Assert.Contains("Alice Sender (alice@example.org)", page);
             Assert.Contains(Day.AddMinutes(11).ToString("HH:mm MM/dd/yyyy"), page);
             string[] tables = page.Split("<table");
@@ -61,7 +53,7 @@ namespace OWA.Tests
             server.WriteMail("Incoming", "02.eml", "Just arrived", Day.AddHours(1));
 
             string page = browser.Get("Default.aspx?action=snr");
-            Assert.True(page.IndexOf("Just arrived") < page.IndexOf("Old mail"));
+            Assert.InRange(page.IndexOf("Just arrived"), 0, page.IndexOf("Old mail"));
             Assert.Empty(server.Files("Outbox"));
             Assert.Equal("out.eml", Path.GetFileName(server.Files("Sent").Single()));
         }
