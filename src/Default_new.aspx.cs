@@ -96,7 +96,7 @@ namespace OWA
                     betreff = betreff.Substring(0, 25);
                 }
 
-                button.Text = "<div style=\"width:260px;overflow:hidden;padding-top:5px;padding-bottom:5px;\"><span style=\"font-size:12px;font-family:Verdana;\">" + betreff + "</span><br /><span style=\"font-size:10px;font-family:Verdana;\">" + item.ReceivedTime.DayOfWeek + " "+ item.ReceivedTime.ToShortDateString()+" " + item.ReceivedTime.ToShortTimeString() + "<br />" + item.SenderName + "(" + item.SenderEmailAddress + ")</span></div>";
+                button.Text = "<div style=\"width:260px;overflow:hidden;padding-top:5px;padding-bottom:5px;\"><span style=\"font-size:12px;font-family:Verdana;\">" + HttpUtility.HtmlEncode(betreff) + "</span><br /><span style=\"font-size:10px;font-family:Verdana;\">" + item.ReceivedTime.DayOfWeek + " "+ item.ReceivedTime.ToShortDateString()+" " + item.ReceivedTime.ToShortTimeString() + "<br />" + HttpUtility.HtmlEncode(item.SenderName + "(" + item.SenderEmailAddress + ")") + "</span></div>";
 
                 if (item.UnRead)
                 {
@@ -126,7 +126,7 @@ namespace OWA
                 subjet = subjet.Substring(0, 50);
             }
 
-            this.mailsubject.InnerHtml = "<strong>" + subjet + "</strong>";
+            this.mailsubject.InnerHtml = "<strong>" + HttpUtility.HtmlEncode(subjet) + "</strong>";
             this.maildate.InnerHtml = item.ReceivedTime.DayOfWeek + " " + item.ReceivedTime.ToShortDateString() + " " + item.ReceivedTime.ToShortTimeString();
 
             IEnumerator enumerator = this.maillist.Controls.GetEnumerator();

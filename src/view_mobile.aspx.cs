@@ -6,6 +6,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
+using Ganss.Xss;
 using Microsoft.Office.Interop.Outlook;
 
 
@@ -31,15 +32,15 @@ namespace OWA
 
             this.Response.Clear();
 
-            this.Response.Write("<div style=\"color:#000000;font-family:Verdana;font-weight:bold;font-size:14px;\">From: " + item.SenderName + " " + item.SenderEmailAddress + "<br />Time: " + item.ReceivedTime + "</div><br /><br /><br />");
+            this.Response.Write("<div style=\"color:#000000;font-family:Verdana;font-weight:bold;font-size:14px;\">From: " + HttpUtility.HtmlEncode(item.SenderName + " " + item.SenderEmailAddress) + "<br />Time: " + item.ReceivedTime + "</div><br /><br /><br />");
 
             if (this.Request.QueryString["mode"] != null && this.Request.QueryString["mode"].ToString() == "html")
             {
-                this.Response.Write(item.HTMLBody);
+                this.Response.Write(new HtmlSanitizer().Sanitize(item.HTMLBody));
             }
             else
             {
-                this.Response.Write(item.Body);
+                this.Response.Write(HttpUtility.HtmlEncode(item.Body));
             }  
 
         }

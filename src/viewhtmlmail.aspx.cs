@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
+using Ganss.Xss;
 using Microsoft.Office.Interop.Outlook;
 
 
@@ -33,16 +34,16 @@ namespace OWA
 
             if(this.Request.QueryString["print"] != null && this.Request.QueryString["print"].ToString()=="1")
             {
-                this.Response.Write("<div style=\"color:#000000;font-family:Verdana;font-weight:bold;font-size:14px;\">From: " + item.SenderName + " " + item.SenderEmailAddress + "<br />Time: " + item.ReceivedTime + "</div><br /><br /><br />");
+                this.Response.Write("<div style=\"color:#000000;font-family:Verdana;font-weight:bold;font-size:14px;\">From: " + HttpUtility.HtmlEncode(item.SenderName + " " + item.SenderEmailAddress) + "<br />Time: " + item.ReceivedTime + "</div><br /><br /><br />");
             }
 
             if (this.Request.QueryString["mode"] != null && this.Request.QueryString["mode"] == "html")
             {
-                this.Response.Write(item.HTMLBody);
+                this.Response.Write(new HtmlSanitizer().Sanitize(item.HTMLBody));
             }
             else
             {
-                this.Response.Write(item.Body);
+                this.Response.Write(HttpUtility.HtmlEncode(item.Body));
             }
 
             if (this.Request.QueryString["print"] != null && this.Request.QueryString["print"].ToString() == "1")

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using AngleSharp.Html.Parser;
 using MimeKit;
 
 namespace Microsoft.Office.Interop.Outlook
@@ -47,9 +48,12 @@ namespace Microsoft.Office.Interop.Outlook
             get { return !(message.Headers[HeaderId.Status] ?? "").Contains("R"); }
         }
 
+        /// <summary>
+        /// The plain text part, else the text of the HTML part, as Outlook gives it.
+        /// </summary>
         public string Body
         {
-            get { return message.TextBody ?? message.HtmlBody; }
+            get { return message.TextBody ?? (message.HtmlBody == null ? null : new HtmlParser().ParseDocument(message.HtmlBody).Body.TextContent); }
             set { message.Body = new TextPart("plain") { Text = value }; }
         }
 

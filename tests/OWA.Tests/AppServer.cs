@@ -82,13 +82,16 @@ namespace OWA.Tests
             if (Directory.Exists(Store)) Directory.Delete(Store, true);
         }
 
-        /// <summary>Writes an RFC 822 message into a folder of the store, as the mail server would.</summary>
+        /// <summary>
+        /// Writes an RFC 822 message into a folder of the store, as the mail server would; the
+        /// sender's name holds markup.
+        /// </summary>
         public void WriteMail(string folder, string fileName, string subject, DateTime date,
             string body = "Text body", string html = "<p>HTML body</p>", bool read = false)
         {
             string dir = Directory.CreateDirectory(Path.Combine(Store, folder)).FullName;
             File.WriteAllText(Path.Combine(dir, fileName),
-                "From: Alice Sender <alice@example.org>\r\nTo: user@example.org\r\n" +
+                "From: \"Alice <i>Sender</i>\" <alice@example.org>\r\nTo: user@example.org\r\n" +
                 $"Subject: {subject}\r\nDate: {date.ToUniversalTime():ddd, dd MMM yyyy HH:mm:ss} +0000\r\n" +
                 (read ? "Status: RO\r\n" : "") +
                 "MIME-Version: 1.0\r\nContent-Type: multipart/alternative; boundary=b\r\n\r\n" +

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using Xunit;
 
 namespace OWA.Tests
@@ -22,7 +23,7 @@ namespace OWA.Tests
             Assert.Contains("Mail 03", page);
             Assert.DoesNotContain("Mail 02", page);
             Assert.InRange(page.IndexOf("Mail 12"), 0, page.IndexOf("Mail 11"));
-            Assert.Contains("Tuesday 12/01/2026 08:11<br />Alice Sender(alice@example.org)", page);
+            Assert.Contains("Tuesday 12/01/2026 08:11<br />Alice &lt;i&gt;Sender&lt;/i&gt;(alice@example.org)", page);
             Assert.Contains("<a id=\"13\" href=\"javascript:__doPostBack(&#39;13&#39;,&#39;&#39;)\"><div", page);
             Assert.Contains("<a id=\"12\" href=\"javascript:__doPostBack(&#39;12&#39;,&#39;&#39;)\" style=\"font-weight:bold;\">", page);
             Assert.DoesNotContain("imagebutton_next10", page);
@@ -41,13 +42,14 @@ namespace OWA.Tests
         [Fact]
         public void ClickOnAMailShowsItInTheReadingPane()
         {
-            string subject = "A subject that runs on for more than fifty characters in all";
-            server.WriteMail("Inbox", "01.eml", subject, Day, body: "plain words", html: "<p>rich words</p>");
+            string subject = "A <b>subject</b> that runs on for more than fifty characters in all";
+            server.WriteMail("Inbox", "01.eml", subject, Day, body: "plain <words>", html: "<p>rich words</p><script>alert(1)</script>");
             browser.Get("Default_new.aspx");
             Assert.DoesNotContain("imagebutton_print", browser.Page);
+            Assert.Contains(WebUtility.HtmlEncode(subject.Substring(0, 25)) + "</span>", browser.Page);
 
             string page = browser.Post(("__EVENTTARGET", "1"));
-            Assert.Contains($"<strong>{subject.Substring(0, 50)}</strong>", page);
+            Assert.Contains($"<strong>{WebUtility.HtmlEncode(subject.Substring(0, 50))}</strong>", page);
             Assert.Contains("Tuesday 12/01/2026 08:00", page);
             Assert.Contains("src=\"viewhtmlmail.aspx?id=1&amp;mode=html\"", page);
             Assert.Contains("name=\"imagebutton_print\"", page);
@@ -57,8 +59,9 @@ namespace OWA.Tests
 
             page = browser.Get("viewhtmlmail.aspx?id=1&mode=html");
             Assert.Contains("<p>rich words</p>", page);
+            Assert.DoesNotContain("<script", page);
             Assert.DoesNotContain("From:", page);
-            Assert.Contains("plain words", browser.Get("viewhtmlmail.aspx?id=1&mode=text"));
+            Assert.Contains("plain &lt;words&gt;", browser.Get("viewhtmlmail.aspx?id=1&mode=text"));
         }
 
         [Fact]
@@ -72,7 +75,7 @@ namespace OWA.Tests
             Assert.Contains("window.open('viewhtmlmail.aspx?print=1&id=1', '_blank');", page);
 
             page = browser.Get("viewhtmlmail.aspx?print=1&id=1");
-            int from = page.IndexOf("From: Alice Sender alice@example.org<br />Time: " + Day.ToString("MM/dd/yyyy HH:mm:ss"));
+            int from = page.IndexOf("From: Alice &lt;i&gt;Sender&lt;/i&gt; alice@example.org<br />Time: " + Day.ToString("MM/dd/yyyy HH:mm:ss"));
             Assert.InRange(from, 0, page.IndexOf("plain words"));
             Assert.EndsWith("<script>window.print()</script>", page);
         }

@@ -26,7 +26,7 @@ namespace OWA.Tests
             }
             Assert.DoesNotContain("Mail 02", page);
             Assert.InRange(page.IndexOf("Mail 12"), 0, page.IndexOf("Mail 11"));
-            Assert.Contains("Alice Sender (alice@example.org)", page);
+            Assert.Contains("Alice &lt;i&gt;Sender&lt;/i&gt; (alice@example.org)", page);
             Assert.Contains(Day.AddMinutes(11).ToString("HH:mm MM/dd/yyyy"), page);
             string[] tables = page.Split("<table");
             Assert.DoesNotContain("font-weight:bold", tables.Single(t => t.Contains("Mail 12")));
@@ -61,15 +61,16 @@ namespace OWA.Tests
         [Fact]
         public void ReadingShowsSenderTimeAndTheChosenBody()
         {
-            server.WriteMail("Inbox", "01.eml", "Read me", Day, body: "plain words", html: "<p>rich words</p>");
+            server.WriteMail("Inbox", "01.eml", "Read me", Day, body: "plain <words>", html: "<p>rich words</p><script>alert(1)</script>");
 
             string page = browser.Get("view_mobile.aspx?id=1&mode=html");
-            Assert.Contains("From: Alice Sender alice@example.org<br />Time: " + Day.ToString("MM/dd/yyyy HH:mm:ss"), page);
+            Assert.Contains("From: Alice &lt;i&gt;Sender&lt;/i&gt; alice@example.org<br />Time: " + Day.ToString("MM/dd/yyyy HH:mm:ss"), page);
             Assert.Contains("<p>rich words</p>", page);
-            Assert.DoesNotContain("plain words", page);
+            Assert.DoesNotContain("<script", page);
+            Assert.DoesNotContain("plain", page);
 
             page = browser.Get("view_mobile.aspx?id=1&mode=text");
-            Assert.Contains("plain words", page);
+            Assert.Contains("plain &lt;words&gt;", page);
             Assert.DoesNotContain("rich words", page);
         }
 
