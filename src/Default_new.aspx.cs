@@ -49,7 +49,7 @@ namespace OWA
             Microsoft.Office.Interop.Outlook.Application app = new ApplicationClass();
             Microsoft.Office.Interop.Outlook.NameSpace ns = app.GetNamespace("MAPI");
             MAPIFolder inbox = ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
-            while (inbox.Items[start] == null)
+            while (inbox.Items.Count > 0 && inbox.Items[start] == null)
             {
                 if (start > 1)
                 {
@@ -119,7 +119,7 @@ namespace OWA
 
             Microsoft.Office.Interop.Outlook.MailItem item = inbox.Items[int.Parse(((LinkButton)sender).ID)] as Microsoft.Office.Interop.Outlook.MailItem;
 
-            String subjet = item.Subject;
+            String subjet = item.Subject ?? "";
 
             if (subjet.Length > 50)
             {

@@ -24,9 +24,15 @@ namespace OWA
             Microsoft.Office.Interop.Outlook.NameSpace ns = app.GetNamespace("MAPI");
             MAPIFolder inbox = ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
-            int id = int.Parse(this.Request.QueryString["id"].ToString());
+            int id;
+            int.TryParse(this.Request.QueryString["id"], out id);
 
             Microsoft.Office.Interop.Outlook.MailItem item = inbox.Items[id] as Microsoft.Office.Interop.Outlook.MailItem;
+
+            if (item == null)
+            {
+                return;
+            }
 
             this.Response.Clear();
 

@@ -84,7 +84,7 @@ namespace OWA.Tests
 
         /// <summary>
         /// Writes an RFC 822 message into a folder of the store, as the mail server would; the
-        /// sender's name holds markup.
+        /// sender's name holds markup. A null subject leaves the Subject header out.
         /// </summary>
         public void WriteMail(string folder, string fileName, string subject, DateTime date,
             string body = "Text body", string html = "<p>HTML body</p>", bool read = false)
@@ -92,7 +92,7 @@ namespace OWA.Tests
             string dir = Directory.CreateDirectory(Path.Combine(Store, folder)).FullName;
             File.WriteAllText(Path.Combine(dir, fileName),
                 "From: \"Alice <i>Sender</i>\" <alice@example.org>\r\nTo: user@example.org\r\n" +
-                $"Subject: {subject}\r\nDate: {date.ToUniversalTime():ddd, dd MMM yyyy HH:mm:ss} +0000\r\n" +
+                (subject == null ? "" : $"Subject: {subject}\r\n") + $"Date: {date.ToUniversalTime():ddd, dd MMM yyyy HH:mm:ss} +0000\r\n" +
                 (read ? "Status: RO\r\n" : "") +
                 "MIME-Version: 1.0\r\nContent-Type: multipart/alternative; boundary=b\r\n\r\n" +
                 $"--b\r\nContent-Type: text/plain\r\n\r\n{body}\r\n--b\r\nContent-Type: text/html\r\n\r\n{html}\r\n--b--\r\n");

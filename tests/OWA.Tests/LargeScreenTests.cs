@@ -15,6 +15,7 @@ namespace OWA.Tests
         [Fact]
         public void ListShowsTheTenNewestAndPagesBackAndForth()
         {
+            Assert.Contains("id=\"maillist\"></div>", browser.Get("Default_new.aspx"));
             server.WriteTwelveMailsAndAMeeting(n => $"Mail {n:00} of the twelve test mails", Day);
 
             string page = browser.Get("Default_new.aspx");
@@ -44,6 +45,8 @@ namespace OWA.Tests
         {
             string subject = "A <b>subject</b> that runs on for more than fifty characters in all";
             server.WriteMail("Inbox", "01.eml", subject, Day, body: "plain <words>", html: "<p>rich words</p><script>alert(1)</script>");
+            server.WriteMail("Inbox", "02.eml", null, Day);
+            File.WriteAllText(Path.Combine(server.Store, "Inbox", "03.ics"), "BEGIN:VCALENDAR");
             browser.Get("Default_new.aspx");
             Assert.DoesNotContain("imagebutton_print", browser.Page);
             Assert.Contains(WebUtility.HtmlEncode(subject.Substring(0, 25)) + "</span>", browser.Page);
@@ -62,6 +65,11 @@ namespace OWA.Tests
             Assert.DoesNotContain("<script", page);
             Assert.DoesNotContain("From:", page);
             Assert.Contains("plain &lt;words&gt;", browser.Get("viewhtmlmail.aspx?id=1&mode=text"));
+
+            browser.Get("Default_new.aspx");
+            Assert.Contains("<strong></strong>", browser.Post(("__EVENTTARGET", "2")));
+            Assert.Equal("", browser.Get("viewhtmlmail.aspx?id=3&mode=html"));
+            Assert.Equal("", browser.Get("viewhtmlmail.aspx?mode=html"));
         }
 
         [Fact]
