@@ -105,7 +105,13 @@ namespace OWA.Tests
             {
                 WriteMail("Inbox", $"{n:00}.eml", subject(n), day.AddMinutes(n), read: n == 12);
             }
-            File.WriteAllText(Path.Combine(Store, "Inbox", "07a.ics"), "BEGIN:VCALENDAR");
+            WriteMeeting("07a.ics");
+        }
+
+        /// <summary>Writes an inbox item that is not a mail, such as a meeting request.</summary>
+        public void WriteMeeting(string fileName)
+        {
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Store, "Inbox")).FullName, fileName), "BEGIN:VCALENDAR");
         }
 
         public string[] Files(string folder)

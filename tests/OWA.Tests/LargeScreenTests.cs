@@ -46,7 +46,7 @@ namespace OWA.Tests
             string subject = "A <b>subject</b> that runs on for more than fifty characters in all";
             server.WriteMail("Inbox", "01.eml", subject, Day, body: "plain <words>", html: "<p>rich words</p><script>alert(1)</script>");
             server.WriteMail("Inbox", "02.eml", null, Day);
-            File.WriteAllText(Path.Combine(server.Store, "Inbox", "03.ics"), "BEGIN:VCALENDAR");
+            server.WriteMeeting("03.ics");
             browser.Get("Default_new.aspx");
             Assert.DoesNotContain("imagebutton_print", browser.Page);
             Assert.Contains(WebUtility.HtmlEncode(subject.Substring(0, 25)) + "</span>", browser.Page);

@@ -62,7 +62,7 @@ namespace OWA.Tests
         public void ReadingShowsSenderTimeAndTheChosenBody()
         {
             server.WriteMail("Inbox", "01.eml", "Read me", Day, body: "plain <words>", html: "<p>rich words</p><script>alert(1)</script>");
-            File.WriteAllText(Path.Combine(server.Store, "Inbox", "02.ics"), "BEGIN:VCALENDAR");
+            server.WriteMeeting("02.ics");
 
             string page = browser.Get("view_mobile.aspx?id=1&mode=html");
             Assert.Contains("From: Alice &lt;i&gt;Sender&lt;/i&gt; alice@example.org<br />Time: " + Day.ToString("MM/dd/yyyy HH:mm:ss"), page);
