@@ -23,7 +23,7 @@ namespace OWA
             if (Request.QueryString["action"] != null && Request.QueryString["action"].ToString() == "snr")
             {
                 Microsoft.Office.Interop.Outlook.Application app = new Microsoft.Office.Interop.Outlook.ApplicationClass();
-                Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = (NameSpace)app.GetNamespace("MAPI");
+                Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = app.GetNamespace("MAPI");
 
                 // Passing false runs send-and-receive without showing Outlook's progress dialog.
                 inpersonalbox_ns.SendAndReceive(false);
@@ -60,7 +60,7 @@ namespace OWA
         private void getmailheaders(int from, int anzahl)
         {
             Microsoft.Office.Interop.Outlook.Application app = new Microsoft.Office.Interop.Outlook.ApplicationClass();
-            Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = (NameSpace)app.GetNamespace("MAPI");
+            Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = app.GetNamespace("MAPI");
             Microsoft.Office.Interop.Outlook.MAPIFolder inbox = inpersonalbox_ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
             int[] mail_indexes = new int[anzahl];
@@ -161,7 +161,7 @@ namespace OWA
         private void setlastmails(int lastmailcount)
         {
             Microsoft.Office.Interop.Outlook.Application app = new Microsoft.Office.Interop.Outlook.ApplicationClass();
-            Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = (NameSpace)app.GetNamespace("MAPI");
+            Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = app.GetNamespace("MAPI");
             Microsoft.Office.Interop.Outlook.MAPIFolder inbox = inpersonalbox_ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
 
@@ -223,7 +223,7 @@ namespace OWA
         private int getinboxmailcount()
         {
             Microsoft.Office.Interop.Outlook.Application app = new Microsoft.Office.Interop.Outlook.ApplicationClass();
-            Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = (NameSpace)app.GetNamespace("MAPI");
+            Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = app.GetNamespace("MAPI");
             Microsoft.Office.Interop.Outlook.MAPIFolder inbox = inpersonalbox_ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
             return inbox.Items.Count;
