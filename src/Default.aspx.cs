@@ -23,10 +23,10 @@ namespace OWA
             if (Request.QueryString["action"] != null && Request.QueryString["action"].ToString() == "snr")
             {
                 Microsoft.Office.Interop.Outlook.Application app = new Microsoft.Office.Interop.Outlook.ApplicationClass();
-                Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = app.GetNamespace("MAPI");
+                Microsoft.Office.Interop.Outlook.NameSpace ns = app.GetNamespace("MAPI");
 
                 // Passing false runs send-and-receive without showing Outlook's progress dialog.
-                inpersonalbox_ns.SendAndReceive(false);
+                ns.SendAndReceive(false);
             }
 
             int mails_per_page = 10;
@@ -60,8 +60,8 @@ namespace OWA
         private void getmailheaders(int from, int anzahl)
         {
             Microsoft.Office.Interop.Outlook.Application app = new Microsoft.Office.Interop.Outlook.ApplicationClass();
-            Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = app.GetNamespace("MAPI");
-            Microsoft.Office.Interop.Outlook.MAPIFolder inbox = inpersonalbox_ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+            Microsoft.Office.Interop.Outlook.NameSpace ns = app.GetNamespace("MAPI");
+            Microsoft.Office.Interop.Outlook.MAPIFolder inbox = ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
             int[] mail_indexes = new int[anzahl];
             int counter_mailindexesarray = 0;
@@ -161,8 +161,8 @@ namespace OWA
         private void setlastmails(int lastmailcount)
         {
             Microsoft.Office.Interop.Outlook.Application app = new Microsoft.Office.Interop.Outlook.ApplicationClass();
-            Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = app.GetNamespace("MAPI");
-            Microsoft.Office.Interop.Outlook.MAPIFolder inbox = inpersonalbox_ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+            Microsoft.Office.Interop.Outlook.NameSpace ns = app.GetNamespace("MAPI");
+            Microsoft.Office.Interop.Outlook.MAPIFolder inbox = ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
 
             int[] mail_indexes = new int[lastmailcount];
@@ -223,8 +223,8 @@ namespace OWA
         private int getinboxmailcount()
         {
             Microsoft.Office.Interop.Outlook.Application app = new Microsoft.Office.Interop.Outlook.ApplicationClass();
-            Microsoft.Office.Interop.Outlook.NameSpace inpersonalbox_ns = app.GetNamespace("MAPI");
-            Microsoft.Office.Interop.Outlook.MAPIFolder inbox = inpersonalbox_ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+            Microsoft.Office.Interop.Outlook.NameSpace ns = app.GetNamespace("MAPI");
+            Microsoft.Office.Interop.Outlook.MAPIFolder inbox = ns.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
             return inbox.Items.Count;
 
