@@ -43,8 +43,8 @@ namespace OWA
         {
             int start = from;
 
-            int[] Mails = new int[anzahl];
-            int i2 = 0;
+            int[] mail_indexes = new int[anzahl];
+            int counter_mailindexesarray = 0;
 
             Microsoft.Office.Interop.Outlook.Application app = new ApplicationClass();
             Microsoft.Office.Interop.Outlook.NameSpace ns = app.GetNamespace("MAPI");
@@ -68,15 +68,15 @@ namespace OWA
 
                 if (item != null)
                 {
-                    Mails[i2] = i;
-                    i2++;
+                    mail_indexes[counter_mailindexesarray] = i;
+                    counter_mailindexesarray++;
                 }
-                if (i2 == anzahl) break;
+                if (counter_mailindexesarray == anzahl) break;
             }
 
             this.maillist.Controls.Clear();
 
-            foreach (int i in Mails)
+            foreach (int i in mail_indexes)
             {
                 if (i == 0) continue;
 
