@@ -117,7 +117,7 @@ namespace OWA
 
             int mailid = int.Parse(((LinkButton)sender).ID);
 
-            Microsoft.Office.Interop.Outlook.MailItem item = inbox.Items[int.Parse(((LinkButton)sender).ID)] as Microsoft.Office.Interop.Outlook.MailItem;
+            Microsoft.Office.Interop.Outlook.MailItem item = inbox.Items[mailid] as Microsoft.Office.Interop.Outlook.MailItem;
 
             String subjet = item.Subject ?? "";
 
