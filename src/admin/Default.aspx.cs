@@ -28,7 +28,6 @@ namespace OWA.admin
 
             // HTTP 1.1
             Response.AddHeader("Cache-Control", "no-store, no-cache, must-revalidate");
-            Response.AddHeader("Cache-Control", "no-store, no-cache, must-revalidate");
 
             // HTTP 1.0
             Response.AddHeader("Pragma", "no-cache");
